@@ -208,9 +208,20 @@ namespace TallaVio
 
         }
         private void drawGradient(Graphics g, ToolStripItem item, Color frmColor, Color toColor)
-        { }
+        {
+            Rectangle rect = new Rectangle(0, 0, item.Width, item.Height);
+            Brush gradient = new LinearGradientBrush(rect, frmColor, toColor, 90f);
+            g.FillRectangle(gradient, rect);
+        }
         private void Item_MouseLeave(Object x, EventArgs e)
         {
+            try
+            {
+                ToolStripItem Item = (ToolStripItem)x;
+                Item.ForeColor = Color.LightGray;
+                underHover = false;
+            }
+            catch { }
         }
         private void Item_MouseLeave1(Object x, EventArgs e)
         {
