@@ -80,9 +80,19 @@ namespace TallaVio.Tests
             return Color.FromArgb(255, mix(under.R, over.R), mix(under.G, over.G), mix(under.B, over.B));
         }
 
-        private static Color Alpha(int alpha, Color color)
+        private static bool Blank(Bitmap bitmap)
         {
-            return Color.FromArgb(alpha, color);
+            for (int x = 0; x < bitmap.Width; x++)
+            {
+                for (int y = 0; y < bitmap.Height; y++)
+                {
+                    if (bitmap.GetPixel(x, y).ToArgb() != Canvas.ToArgb())
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
         }
 
         private static void Near(Color expected, Color actual, int tolerance = 3)
@@ -120,13 +130,7 @@ namespace TallaVio.Tests
             Near(Dark, back.GetPixel(0, 0), 0);
             Near(Dark, back.GetPixel(strip.Width - 1, strip.Height - 1), 0);
             Bitmap edge = Draw(strip.Width, strip.Height, g => strip.Renderer.DrawToolStripBorder(new ToolStripRenderEventArgs(g, strip, new Rectangle(Point.Empty, strip.Size), Color.Empty)));
-            bool drawn = false;
-            for (int x = 0; x < strip.Width; x++)
-            {
-                drawn |= edge.GetPixel(x, 0) != edge.GetPixel(0, strip.Height / 2) || edge.GetPixel(x, strip.Height - 1) != edge.GetPixel(0, strip.Height / 2);
-            }
-            drawn |= edge.GetPixel(0, strip.Height / 2).ToArgb() != Canvas.ToArgb();
-            Assert.AreEqual(border, drawn, "border");
+            Assert.AreEqual(border, !Blank(edge), "border");
             item.ForeColor = Color.Red;
             Near(Color.LightGray, TextColor(strip, item), 12);
         }
@@ -223,7 +227,7 @@ namespace TallaVio.Tests
             foreach (CheckState state in new CheckState[] { CheckState.Unchecked, CheckState.Indeterminate })
             {
                 item.CheckState = state;
-                Assert.AreEqual(Canvas.ToArgb(), check().GetPixel(10, 10).ToArgb(), state.ToString());
+                Assert.IsTrue(Blank(check()), state.ToString());
             }
         }
 
@@ -253,7 +257,7 @@ namespace TallaVio.Tests
             strip.Items.Add(item);
             AssertDarkStrip(strip, item, false);
             item.Select();
-            Assert.AreEqual(Canvas.ToArgb(), DrawItem(item, strip.Renderer.DrawMenuItemBackground).GetPixel(2, 2).ToArgb());
+            Assert.IsTrue(Blank(DrawItem(item, strip.Renderer.DrawMenuItemBackground)));
         }
 
         [Test]
@@ -267,8 +271,8 @@ namespace TallaVio.Tests
             button.Select();
             Bitmap bitmap = DrawItem(button, strip.Renderer.DrawButtonBackground);
             Color top = Over(Color.DarkGray, Image("sel"));
-            Near(Over(top, Alpha(90, Amber)), bitmap.GetPixel(button.Width / 2, 0), 4);
-            Near(Over(top, Alpha(50, Amber)), bitmap.GetPixel(button.Width / 2, 1), 4);
+            Near(Over(top, Color.FromArgb(90, Amber)), bitmap.GetPixel(button.Width / 2, 0), 4);
+            Near(Over(top, Color.FromArgb(50, Amber)), bitmap.GetPixel(button.Width / 2, 1), 4);
             Near(Over(Color.Gray, Image("sel")), bitmap.GetPixel(button.Width / 2, button.Height - 3), 4);
             bitmap = Draw(split.Width + 2, split.Height, g => strip.Renderer.DrawSplitButton(new ToolStripItemRenderEventArgs(g, split)));
             Assert.AreEqual(Image("ddarrow"), bitmap.GetPixel(split.Width - 15, 1));
@@ -289,7 +293,7 @@ namespace TallaVio.Tests
             OnForm(strip);
             ToolStripItem[] items = { button, dropDown, split };
             Action<ToolStripItemRenderEventArgs>[] draws = { strip.Renderer.DrawButtonBackground, strip.Renderer.DrawDropDownButtonBackground, strip.Renderer.DrawSplitButton };
-            Color washed = Over(Over(Color.DarkGray, Image("sel")), Alpha(100, Amber));
+            Color washed = Over(Over(Color.DarkGray, Image("sel")), Color.FromArgb(100, Amber));
             for (int i = 0; i < items.Length; i++)
             {
                 Raise(items[i], "OnMouseDown", Pointer(items[i].Bounds.X + 4, items[i].Bounds.Y + 4));
@@ -315,14 +319,14 @@ namespace TallaVio.Tests
             item.Select();
             Bitmap bitmap = DrawItem(item, renderer.DrawMenuItemBackground);
             Color highlight = Over(Canvas, Image("sel"));
-            Near(Over(highlight, Alpha(90, Amber)), bitmap.GetPixel(item.Width / 2, 0), 4);
+            Near(Over(highlight, Color.FromArgb(90, Amber)), bitmap.GetPixel(item.Width / 2, 0), 4);
             Near(highlight, bitmap.GetPixel(item.Width / 2, item.Height / 2));
             Near(Color.Black, TextColor(dropDown.DropDown, item), 12);
             Raise(item, "OnMouseLeave", EventArgs.Empty);
             Near(Color.LightGray, TextColor(dropDown.DropDown, item), 12);
             disabled.Enabled = false;
             disabled.Select();
-            Near(Over(highlight, Alpha(50, Color.Black)), DrawItem(disabled, renderer.DrawMenuItemBackground).GetPixel(item.Width / 2, item.Height / 2));
+            Near(Over(highlight, Color.FromArgb(50, Color.Black)), DrawItem(disabled, renderer.DrawMenuItemBackground).GetPixel(item.Width / 2, item.Height / 2));
         }
     }
 }
