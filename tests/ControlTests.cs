@@ -296,10 +296,11 @@ namespace TallaVio.Tests
             Color washed = Over(Over(Color.DarkGray, Image("sel")), Color.FromArgb(100, Amber));
             for (int i = 0; i < items.Length; i++)
             {
-                Raise(items[i], "OnMouseDown", Pointer(items[i].Bounds.X + 4, items[i].Bounds.Y + 4));
+                MouseEventArgs pointer = Pointer(items[i].Bounds.X + 4, items[i].Bounds.Y + 4);
+                Raise(items[i], "OnMouseDown", pointer);
                 Assert.IsTrue(items[i].Pressed, items[i].Text);
                 Near(washed, DrawItem(items[i], draws[i]).GetPixel(4, 3), 6);
-                Raise(items[i], "OnMouseUp", Pointer(items[i].Bounds.X + 4, items[i].Bounds.Y + 4));
+                Raise(items[i], "OnMouseUp", pointer);
                 items[i].Enabled = false;
                 items[i].Select();
                 Assert.AreEqual(Canvas.ToArgb(), DrawItem(items[i], draws[i]).GetPixel(4, 3).ToArgb(), items[i].Text);
