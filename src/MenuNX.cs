@@ -69,13 +69,18 @@ namespace TallaVio
             // the gradient run horizontally between gray and dark gray.
             LinearGradientBrush backgroundBrush = new LinearGradientBrush(new Rectangle(0, 0, e.AffectedBounds.Width, e.AffectedBounds.Height), Color.Gray, Color.DarkGray, 180f);
             e.Graphics.FillRectangle(backgroundBrush, e.AffectedBounds);
+            backgroundBrush.Dispose();
         }
 
         protected override void OnRenderSeparator(ToolStripSeparatorRenderEventArgs e)
         {
             // A one-pixel line across the middle of the separator, e.g. at y 3 for a 7-pixel
             // separator (7 / 2 = 3 in integer division), shading from white towards gray.
-            e.Graphics.DrawLine(new Pen(new LinearGradientBrush(new Point(0, 0), new Point(e.Item.Width, e.Item.Height / 2), Color.White, Color.Gray)), 0, e.Item.Height / 2, e.Item.Width, e.Item.Height / 2);
+            using (LinearGradientBrush lineBrush = new LinearGradientBrush(new Point(0, 0), new Point(e.Item.Width, e.Item.Height / 2), Color.White, Color.Gray))
+            using (Pen linePen = new Pen(lineBrush))
+            {
+                e.Graphics.DrawLine(linePen, 0, e.Item.Height / 2, e.Item.Width, e.Item.Height / 2);
+            }
         }
 
         protected override void OnRenderItemCheck(ToolStripItemImageRenderEventArgs e)
@@ -106,6 +111,7 @@ namespace TallaVio
             // Equal gradient stops make this a flat RGB(76,76,76) fill over the base background.
             Brush TBgradient = new LinearGradientBrush(e.AffectedBounds, Color.FromArgb(76, 76, 76), Color.FromArgb(76, 76, 76), 90f);
             e.Graphics.FillRectangle(TBgradient, new Rectangle(0, 0, e.AffectedBounds.Width, e.AffectedBounds.Height));
+            TBgradient.Dispose();
         }
 
         protected override void OnRenderMenuItemBackground(ToolStripItemRenderEventArgs e)
@@ -114,16 +120,21 @@ namespace TallaVio
             // items get none.
             if ((e.ToolStrip is MenuStrip) || (e.ToolStrip is ContextMenuStrip) || (e.ToolStrip is ToolStripDropDownMenu))
             {
+                // Each handler is removed before it is added, so an item holds one however often
+                // it is painted.
+                e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                 e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                 // On a menu bar every item takes this branch; in drop-downs only pressed items do.
                 if ((e.ToolStrip is MenuStrip) || (e.Item.Pressed))
                 {
+                    e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                     e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                     if (e.Item.Enabled)
                     {
                         if (e.Item.Pressed)
                         {
                             underHover = true;
+                            e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                             e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                             // The highlight image is drawn at its own size and clipped to a
                             // rectangle 10 pixels wider than the item.
@@ -136,6 +147,7 @@ namespace TallaVio
                         if (e.Item.Selected)
                         {
                             underHover = true;
+                            e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                             e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                             drawGradient(e.Graphics, e.Item, Color.DarkGray, Color.Gray);
                             e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
@@ -143,17 +155,20 @@ namespace TallaVio
                         if (e.Item.Pressed)
                         {
                             underHover = true;
+                            e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                             e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                             // A pressed item is drawn again, clipped exactly to the item bounds.
                             e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width, e.Item.Height));
                         }
                         if (e.Item.Pressed)
                         {
+                            e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                             e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                         }
                     }
                     else
                     {
+                        e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                         e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                     }
                 }
@@ -162,18 +177,21 @@ namespace TallaVio
                     // Selected items get the highlight whether enabled or not.
                     if (e.Item.Selected)
                     {
+                        e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                         e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                         if (e.Item.Enabled)
                         {
                             if (e.ToolStrip is MenuStrip)
                             {
                                 underHover = true;
+                                e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                                 e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                                 e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
                             }
                             else
                             {
                                 underHover = true;
+                                e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                                 e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                                 e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
                             }
@@ -181,6 +199,7 @@ namespace TallaVio
                         else
                         {
                             underHover = true;
+                            e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                             e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                             e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
                         }
@@ -188,19 +207,23 @@ namespace TallaVio
                     if (e.Item.Pressed)
                     {
                         underHover = true;
+                        e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                         e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                         e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width, e.Item.Height));
                     }
                     else
                     {
+                        e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                         e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                     }
                     if (e.Item.Selected)
                     {
+                        e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                         e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                     }
                     else
                     {
+                        e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                         e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                     }
                 }
@@ -212,6 +235,7 @@ namespace TallaVio
             Rectangle rect = new Rectangle(0, 0, item.Width, item.Height);
             Brush gradient = new LinearGradientBrush(rect, frmColor, toColor, 90f);
             g.FillRectangle(gradient, rect);
+            gradient.Dispose();
         }
         private void Item_MouseLeave(Object x, EventArgs e)
         {

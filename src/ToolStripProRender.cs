@@ -90,6 +90,7 @@ namespace TallaVio
             // Both gradient stops are RGB(76,76,76), so the brush gives a flat dark grey.
             Brush TBgradient = new LinearGradientBrush(e.AffectedBounds, Color.FromArgb(76, 76, 76), Color.FromArgb(76, 76, 76), 90f);
             e.Graphics.FillRectangle(TBgradient, new Rectangle(0, 0, e.AffectedBounds.Width, e.AffectedBounds.Height));
+            TBgradient.Dispose();
         }
 
         /// <summary>
@@ -112,8 +113,10 @@ namespace TallaVio
                         {
                             underHover = true;
                             // Black text stands out on the highlight image; the MouseLeave handler
-                            // sets light grey again.
+                            // sets light grey again. It is removed before it is added, so an item
+                            // holds one however often it is painted.
                             e.Item.ForeColor = Color.Black;
+                            e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                             e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                             drawGradient(e.Graphics, e.Item, Color.DarkGray, Color.Gray);
                             // The image is drawn at its own size and clipped to this rectangle,
@@ -133,6 +136,7 @@ namespace TallaVio
                     }
                     else
                     {
+                        e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                         e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                     }
                     // A pressed item is drawn again on top of whatever the selected state drew.
@@ -140,6 +144,7 @@ namespace TallaVio
                     {
                         underHover = true;
                         e.Item.ForeColor = Color.Black;
+                        e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                         e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                         e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
                         Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
@@ -160,6 +165,7 @@ namespace TallaVio
                             {
                                 underHover = true;
                                 e.Item.ForeColor = Color.Black;
+                                e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                                 e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                                 e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
                                 Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
@@ -171,6 +177,7 @@ namespace TallaVio
                             {
                                 underHover = true;
                                 e.Item.ForeColor = Color.Black;
+                                e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                                 e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                                 e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
                                 Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
@@ -184,6 +191,7 @@ namespace TallaVio
                         {
                             underHover = true;
                             e.Item.ForeColor = Color.Black;
+                            e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                             e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                             e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
                             Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
@@ -200,6 +208,7 @@ namespace TallaVio
                     {
                         underHover = true;
                         e.Item.ForeColor = Color.Black;
+                        e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                         e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                         // Here the clip rectangle is exactly the item size, with no 10-pixel
                         // overhang.
@@ -233,6 +242,7 @@ namespace TallaVio
             Rectangle rect = new Rectangle(0, 0, item.Width, item.Height);
             Brush gradient = new LinearGradientBrush(rect, frmColor, toColor, 90f);
             g.FillRectangle(gradient, rect);
+            gradient.Dispose();
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Resources;
@@ -56,6 +57,14 @@ namespace TallaVio.Tests
         private static MouseEventArgs Pointer(int x, int y)
         {
             return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+        }
+
+        /// <summary>How many handlers the item's MouseLeave holds (Mono's event key).</summary>
+        private static int LeaveHandlers(ToolStripItem item)
+        {
+            EventHandlerList events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(item, null);
+            Delegate handlers = events[typeof(ToolStripItem).GetField("MouseLeaveEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)];
+            return handlers == null ? 0 : handlers.GetInvocationList().Length;
         }
 
         private static Bitmap Draw(int width, int height, Action<Graphics> draw)
@@ -180,6 +189,8 @@ namespace TallaVio.Tests
             strip.Items.Add(item);
             item.Select();
             Bitmap bitmap = DrawItem(item, strip.Renderer.DrawMenuItemBackground);
+            DrawItem(item, strip.Renderer.DrawMenuItemBackground);
+            Assert.AreEqual(1, LeaveHandlers(item), "one MouseLeave handler however often it is painted");
             Near(Over(Color.DarkGray, Image("sel")), bitmap.GetPixel(2, 0));
             Near(Over(Color.Gray, Image("sel")), bitmap.GetPixel(2, item.Height - 1));
             // While highlighted the item's own colour is kept; leaving forces light grey again.
@@ -319,6 +330,8 @@ namespace TallaVio.Tests
             ToolStripRenderer renderer = dropDown.DropDown.Renderer;
             item.Select();
             Bitmap bitmap = DrawItem(item, renderer.DrawMenuItemBackground);
+            DrawItem(item, renderer.DrawMenuItemBackground);
+            Assert.AreEqual(1, LeaveHandlers(item), "one MouseLeave handler however often it is painted");
             Color highlight = Over(Canvas, Image("sel"));
             Near(Over(highlight, Color.FromArgb(90, Amber)), bitmap.GetPixel(item.Width / 2, 0), 4);
             Near(highlight, bitmap.GetPixel(item.Width / 2, item.Height / 2));
