@@ -98,8 +98,8 @@ namespace TallaVio
         /// </summary>
         protected override void OnRenderMenuItemBackground(ToolStripItemRenderEventArgs e)
         {
-            Brush Bgradient;
-            Brush Bgradient2;
+            Brush outerBrush;
+            Brush innerBrush;
             
             if ((e.ToolStrip is MenuStrip) || (e.ToolStrip is ContextMenuStrip) || (e.ToolStrip is ToolStripDropDownMenu))
             {
@@ -124,13 +124,13 @@ namespace TallaVio
                             e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
                             // Alpha 90 and 50 out of 255 give two translucent amber (255,192,0)
                             // outlines, the outer one stronger.
-                            Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
-                            Bgradient2 = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
+                            outerBrush = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
+                            innerBrush = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
                             // The -1 and -3 keep the one-pixel pens inside the item: for a 60x22
                             // item the outer box spans x 0..59, y 0..21, and the inner box at
                             // (1,1) of size 57x19 spans x 1..58, y 1..20.
-                            e.Graphics.DrawRectangle(new Pen(Bgradient), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
-                            e.Graphics.DrawRectangle(new Pen(Bgradient2), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
+                            e.Graphics.DrawRectangle(new Pen(outerBrush), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
+                            e.Graphics.DrawRectangle(new Pen(innerBrush), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
                         }
                         
                     }
@@ -147,10 +147,10 @@ namespace TallaVio
                         e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                         e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                         e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
-                        Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
-                        Bgradient2 = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
-                        e.Graphics.DrawRectangle(new Pen(Bgradient), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
-                        e.Graphics.DrawRectangle(new Pen(Bgradient2), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
+                        outerBrush = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
+                        innerBrush = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
+                        e.Graphics.DrawRectangle(new Pen(outerBrush), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
+                        e.Graphics.DrawRectangle(new Pen(innerBrush), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
                     }
                 }
                 else
@@ -168,10 +168,10 @@ namespace TallaVio
                                 e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                                 e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                                 e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
-                                Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
-                                Bgradient2 = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
-                                e.Graphics.DrawRectangle(new Pen(Bgradient), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
-                                e.Graphics.DrawRectangle(new Pen(Bgradient2), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
+                                outerBrush = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
+                                innerBrush = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
+                                e.Graphics.DrawRectangle(new Pen(outerBrush), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
+                                e.Graphics.DrawRectangle(new Pen(innerBrush), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
                             }
                             else
                             {
@@ -180,10 +180,10 @@ namespace TallaVio
                                 e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                                 e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                                 e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
-                                Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
-                                Bgradient2 = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
-                                e.Graphics.DrawRectangle(new Pen(Bgradient), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
-                                e.Graphics.DrawRectangle(new Pen(Bgradient2), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
+                                outerBrush = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
+                                innerBrush = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
+                                e.Graphics.DrawRectangle(new Pen(outerBrush), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
+                                e.Graphics.DrawRectangle(new Pen(innerBrush), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
                             }
                             
                         }
@@ -194,10 +194,10 @@ namespace TallaVio
                             e.Item.MouseLeave -= new EventHandler(Item_MouseLeave);
                             e.Item.MouseLeave += new EventHandler(Item_MouseLeave);
                             e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
-                            Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
-                            Bgradient2 = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
-                            e.Graphics.DrawRectangle(new Pen(Bgradient), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
-                            e.Graphics.DrawRectangle(new Pen(Bgradient2), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
+                            outerBrush = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
+                            innerBrush = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
+                            e.Graphics.DrawRectangle(new Pen(outerBrush), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
+                            e.Graphics.DrawRectangle(new Pen(innerBrush), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
                             // Black at alpha 50 darkens the highlight so the disabled item looks
                             // dimmed.
                             e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(50, 0, 0, 0)), new Rectangle(0, 0, e.Item.Width, e.Item.Height));
@@ -251,28 +251,28 @@ namespace TallaVio
         /// </summary>
         protected override void OnRenderButtonBackground(ToolStripItemRenderEventArgs e)
         {
-            Brush Bgradient2;
-            Brush Bgradient;
+            Brush innerBrush;
+            Brush outerBrush;
             if(e.Item.Enabled)
             {
                 if (e.Item.Selected)
                 {
                     drawGradient(e.Graphics, e.Item, Color.DarkGray, Color.Gray);
                     e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
-                    Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
-                    Bgradient2 = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient2), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
+                    outerBrush = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
+                    innerBrush = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
+                    e.Graphics.DrawRectangle(new Pen(outerBrush), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
+                    e.Graphics.DrawRectangle(new Pen(innerBrush), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
 
                 }
                 if (e.Item.Pressed)
                 {
                     drawGradient(e.Graphics, e.Item, Color.DarkGray, Color.Gray);
                     e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
-                    Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
-                    Bgradient2 = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient2), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
+                    outerBrush = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
+                    innerBrush = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
+                    e.Graphics.DrawRectangle(new Pen(outerBrush), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
+                    e.Graphics.DrawRectangle(new Pen(innerBrush), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
                     // Amber at alpha 100 over the whole item marks the pressed state apart from
                     // hover.
                     e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(100, 255, 192, 0)), new Rectangle(0, 0, e.Item.Width, e.Item.Height));
@@ -286,27 +286,27 @@ namespace TallaVio
         /// </summary>
         protected override void OnRenderDropDownButtonBackground(ToolStripItemRenderEventArgs e)
         {
-            Brush Bgradient2;
-            Brush Bgradient;
+            Brush innerBrush;
+            Brush outerBrush;
             if (e.Item.Enabled)
             {
                 if (e.Item.Selected)
                 {
                     drawGradient(e.Graphics, e.Item, Color.DarkGray, Color.Gray);
                     e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
-                    Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
-                    Bgradient2 = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient2), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
+                    outerBrush = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
+                    innerBrush = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
+                    e.Graphics.DrawRectangle(new Pen(outerBrush), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
+                    e.Graphics.DrawRectangle(new Pen(innerBrush), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
                 }
                 if (e.Item.Pressed)
                 {
                     drawGradient(e.Graphics, e.Item, Color.DarkGray, Color.Gray);
                     e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
-                    Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
-                    Bgradient2 = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient2), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
+                    outerBrush = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
+                    innerBrush = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
+                    e.Graphics.DrawRectangle(new Pen(outerBrush), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
+                    e.Graphics.DrawRectangle(new Pen(innerBrush), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
                     e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(100, 255, 192, 0)), new Rectangle(0, 0, e.Item.Width, e.Item.Height));
                 }
             }
@@ -317,28 +317,28 @@ namespace TallaVio
         /// </summary>
         protected override void OnRenderSplitButtonBackground(ToolStripItemRenderEventArgs e)
         {
-            Brush Bgradient2;
-            Brush Bgradient;
+            Brush innerBrush;
+            Brush outerBrush;
             if (e.Item.Enabled)
             {
                 if (e.Item.Selected)
                 {
                     drawGradient(e.Graphics, e.Item, Color.DarkGray, Color.Gray);
                     e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
-                    Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
-                    Bgradient2 = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient2), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
+                    outerBrush = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
+                    innerBrush = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
+                    e.Graphics.DrawRectangle(new Pen(outerBrush), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
+                    e.Graphics.DrawRectangle(new Pen(innerBrush), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
 
                 }
                 if (e.Item.Pressed)
                 {
                     drawGradient(e.Graphics, e.Item, Color.DarkGray, Color.Gray);
                     e.Graphics.DrawImageUnscaledAndClipped(TallaVio.Properties.Resources.sel, new Rectangle(0, 0, e.Item.Width + 10, e.Item.Height));
-                    Bgradient = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
-                    Bgradient2 = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
-                    e.Graphics.DrawRectangle(new Pen(Bgradient2), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
+                    outerBrush = new SolidBrush(Color.FromArgb(90, 255, 192, 0));
+                    innerBrush = new SolidBrush(Color.FromArgb(50, 255, 192, 0));
+                    e.Graphics.DrawRectangle(new Pen(outerBrush), new Rectangle(0, 0, e.Item.Width - 1, e.Item.Height - 1));
+                    e.Graphics.DrawRectangle(new Pen(innerBrush), new Rectangle(1, 1, e.Item.Width - 3, e.Item.Height - 3));
                     e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(100, 255, 192, 0)), new Rectangle(0, 0, e.Item.Width, e.Item.Height));
                 }
             }
