@@ -109,9 +109,9 @@ namespace TallaVio
 
 
             // Equal gradient stops make this a flat RGB(76,76,76) fill over the base background.
-            Brush TBgradient = new LinearGradientBrush(e.AffectedBounds, Color.FromArgb(76, 76, 76), Color.FromArgb(76, 76, 76), 90f);
-            e.Graphics.FillRectangle(TBgradient, new Rectangle(0, 0, e.AffectedBounds.Width, e.AffectedBounds.Height));
-            TBgradient.Dispose();
+            Brush backgroundBrush = new LinearGradientBrush(e.AffectedBounds, Color.FromArgb(76, 76, 76), Color.FromArgb(76, 76, 76), 90f);
+            e.Graphics.FillRectangle(backgroundBrush, new Rectangle(0, 0, e.AffectedBounds.Width, e.AffectedBounds.Height));
+            backgroundBrush.Dispose();
         }
 
         protected override void OnRenderMenuItemBackground(ToolStripItemRenderEventArgs e)

@@ -88,9 +88,9 @@ namespace TallaVio
             base.OnRenderToolStripBackground(e);
 
             // Both gradient stops are RGB(76,76,76), so the brush gives a flat dark grey.
-            Brush TBgradient = new LinearGradientBrush(e.AffectedBounds, Color.FromArgb(76, 76, 76), Color.FromArgb(76, 76, 76), 90f);
-            e.Graphics.FillRectangle(TBgradient, new Rectangle(0, 0, e.AffectedBounds.Width, e.AffectedBounds.Height));
-            TBgradient.Dispose();
+            Brush backgroundBrush = new LinearGradientBrush(e.AffectedBounds, Color.FromArgb(76, 76, 76), Color.FromArgb(76, 76, 76), 90f);
+            e.Graphics.FillRectangle(backgroundBrush, new Rectangle(0, 0, e.AffectedBounds.Width, e.AffectedBounds.Height));
+            backgroundBrush.Dispose();
         }
 
         /// <summary>
