@@ -230,24 +230,23 @@ namespace TallaVio
             }
 
         }
-        private void drawGradient(Graphics g, ToolStripItem item, Color frmColor, Color toColor)
+        private void drawGradient(Graphics g, ToolStripItem item, Color fromColor, Color toColor)
         {
             Rectangle rect = new Rectangle(0, 0, item.Width, item.Height);
-            Brush gradient = new LinearGradientBrush(rect, frmColor, toColor, 90f);
+            Brush gradient = new LinearGradientBrush(rect, fromColor, toColor, 90f);
             g.FillRectangle(gradient, rect);
             gradient.Dispose();
         }
-        private void Item_MouseLeave(Object x, EventArgs e)
+        private void Item_MouseLeave(Object sender, EventArgs e)
         {
             try
             {
-                ToolStripItem Item = (ToolStripItem)x;
-                Item.ForeColor = Color.LightGray;
+                ((ToolStripItem)sender).ForeColor = Color.LightGray;
                 underHover = false;
             }
             catch { }
         }
-        private void Item_MouseLeave1(Object x, EventArgs e)
+        private void Item_MouseLeave1(Object sender, EventArgs e)
         {
         }
     }

@@ -222,25 +222,24 @@ namespace TallaVio
         /// sender is cast to ToolStripItem; any exception here, such as a failed cast, is
         /// swallowed.
         /// </summary>
-        private void Item_MouseLeave(Object x, EventArgs e)
+        private void Item_MouseLeave(Object sender, EventArgs e)
         {
             try
             {
-                ToolStripItem Item = (ToolStripItem)x;
-                Item.ForeColor = Color.LightGray;
+                ((ToolStripItem)sender).ForeColor = Color.LightGray;
                 underHover = false;
             }
             catch { }
         }
 
         /// <summary>
-        /// Fills the whole item with a vertical gradient, 90 degrees, from frmColor at the top to
+        /// Fills the whole item with a vertical gradient, 90 degrees, from fromColor at the top to
         /// toColor at the bottom.
         /// </summary>
-        private void drawGradient(Graphics g, ToolStripItem item, Color frmColor, Color toColor)
+        private void drawGradient(Graphics g, ToolStripItem item, Color fromColor, Color toColor)
         {
             Rectangle rect = new Rectangle(0, 0, item.Width, item.Height);
-            Brush gradient = new LinearGradientBrush(rect, frmColor, toColor, 90f);
+            Brush gradient = new LinearGradientBrush(rect, fromColor, toColor, 90f);
             g.FillRectangle(gradient, rect);
             gradient.Dispose();
         }
