@@ -9,9 +9,9 @@ using NUnit.Framework;
 namespace TallaVio.Tests
 {
     /// <summary>
-    /// One test for each job of ../shared/JOBS.md, then the rules they rest on. Strips are put on a
-    /// shown form, and their renderers are reached through each strip's Renderer and the public
-    /// Draw... methods, drawing on a bitmap whose pixels are read back.
+    /// One test for each control, then the rules they rest on. Strips are put on a shown form, and
+    /// their renderers are reached through each strip's Renderer and the public Draw... methods,
+    /// drawing on a bitmap whose pixels are read back.
     /// </summary>
     [TestFixture]
     public class ControlTests
